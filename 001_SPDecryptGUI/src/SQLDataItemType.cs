@@ -1,0 +1,18 @@
+using System;
+
+namespace SPDecryptSQL
+{
+    public enum SQLDataItemType
+    {
+        Server,
+        Site,
+        Application,
+        Item,
+        SiteFields,
+        ViewFields,
+        AppFields,
+        AppLogs,
+        ItemFields,
+        Version
+    }
+}
