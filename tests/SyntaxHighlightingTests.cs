@@ -20,8 +20,8 @@ namespace SPDecrypt.Tests
             return rtBox;
         }
 
-        // The colour of the n-th (from 0) place where the word stands in the box.
-        private static Color ColourOf(OTRichTextBoxEx rtBox, string word, int n = 0)
+        // Checks the colour of the n-th (from 0) place where the word stands in the box.
+        private static void AssertColour(Color expected, OTRichTextBoxEx rtBox, string word, int n = 0)
         {
             int start = -1;
             for (int i = 0; i <= n; i++)
@@ -30,13 +30,9 @@ namespace SPDecrypt.Tests
                 Assert.True(start >= 0, word + " is not in the box");
             }
             rtBox.Select(start, word.Length);
-            return rtBox.SelectionColor;
-        }
-
-        private static void AssertColour(Color expected, OTRichTextBoxEx rtBox, string word, int n = 0)
-        {
-            Assert.True(expected.ToArgb() == ColourOf(rtBox, word, n).ToArgb(),
-                word + " (" + n + ") should be " + expected + " but is " + ColourOf(rtBox, word, n));
+            Color actual = rtBox.SelectionColor;
+            Assert.True(expected.ToArgb() == actual.ToArgb(),
+                word + " (" + n + ") should be " + expected + " but is " + actual);
         }
 
         [Fact]
