@@ -67,5 +67,26 @@ namespace SPDecrypt.Tests
                 AssertColour(Color.Blue, rtBox, "from", 1);
             }
         }
+
+        [Fact]
+        public void BracesBackslashesAndNonAsciiTextShowAsWritten()
+        {
+            string script = "select '{a}\\b café' from t";
+            using (OTRichTextBoxEx rtBox = Highlight(script))
+                Assert.Contains(script, rtBox.Text);
+        }
+
+        [Fact]
+        public void OnlyTouchingDashesOrSlashAndStarStartAComment()
+        {
+            string script = "select '--x' from t -- note\r\nset @a = @b-@c-1\r\nselect a/b*c from t";
+            using (OTRichTextBoxEx rtBox = Highlight(script))
+            {
+                // The line comment starts at its own dashes, not at the literal's.
+                Assert.Contains("select '--x' from t -- note\n", rtBox.Text);
+                AssertColour(Color.Black, rtBox, "@c");
+                AssertColour(Color.Blue, rtBox, "from", 1);
+            }
+        }
     }
 }

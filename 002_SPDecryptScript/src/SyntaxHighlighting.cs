@@ -80,7 +80,7 @@ namespace SPDecryptScript
 			                      	"ceiling","cos","cot","count","count_big","degrees","exp","floor","log","log10","pi","power","radians",
 			                      	"rand","round","sign","sin","square","sqrt","tan","cursor_status","datalength","dateadd","datediff",
 			                      	"datename","datepart","day","db_name","getdate","getutcdate","month","year","col_length","col_name",
-			                      	"columnproperty","databaseproperty","databasepropertyex","db_id","db_name file_id","file_name",
+			                      	"columnproperty","databaseproperty","databasepropertyex","db_id","db_name","file_id","file_name",
 			                      	"filegroup_id","filegroup_name","filegroupproperty","fileproperty","fulltextcatalogproperty",
 			                      	"fulltextserviceproperty","index_col","indexkey_property","indexproperty","object_id","object_name",
 			                      	"objectproperty","sql_variant_property","typeproperty","is_member","is_srvrolemember","suser_sid",
@@ -109,7 +109,7 @@ namespace SPDecryptScript
 			
 			// Dark Red words
 			SQLDarkRedwords.AddRange(new String[]
-			                         {"sp_activedirectory_obj","sp_activedirectory_scp","sp_column_privileges sp_special_columns","sp_columns",
+			                         {"sp_activedirectory_obj","sp_activedirectory_scp","sp_column_privileges","sp_special_columns","sp_columns",
 			                         	"sp_sproc_columns","sp_databases","sp_statistics","sp_fkeys","sp_stored_procedures","sp_pkeys",
 			                         	"sp_table_privileges","sp_server_info","sp_tables","sp_cursor_list","sp_describe_cursor_columns",
 			                         	"sp_describe_cursor","sp_describe_cursor_tables","sp_add_maintenance_plan","sp_delete_maintenance_plan_db",
@@ -165,7 +165,7 @@ namespace SPDecryptScript
 			                         	"sp_grantlogin","sp_addrole","sp_helpdbfixedrole","sp_addrolemember","sp_helpgroup","sp_addserver","sp_helplinkedsrvlogin","sp_addsrvrolemember","sp_helplogins",
 			                         	"sp_adduser","sp_helpntgroup","sp_approlepassword","sp_helpremotelogin","sp_changedbowner","sp_helprole","sp_changegroup","sp_helprolemember","sp_changeobjectowner",
 			                         	"sp_helprotect","sp_change_users_login","sp_helpsrvrole","sp_dbfixedrolepermission","sp_helpsrvrolemember","sp_defaultdb","sp_helpuser","sp_defaultlanguage",
-			                         	"sp_MShasdbaccess","sp_denylogin","sp_password","sp_dropalias","sp_remoteoption","sp_dropapprole","sp_revokedbaccess","sp_dropgroup","sp_revokelogin",
+			                         	"sp_mshasdbaccess","sp_denylogin","sp_password","sp_dropalias","sp_remoteoption","sp_dropapprole","sp_revokedbaccess","sp_dropgroup","sp_revokelogin",
 			                         	"sp_droplinkedsrvlogin","sp_setapprole","sp_droplogin","sp_srvrolepermission","sp_dropremotelogin","sp_validatelogins","sp_droprole","sp_processmail",
 			                         	"xp_sendmail","xp_deletemail","xp_startmail","xp_findnextmsg","xp_stopmail","xp_readmail","sp_trace_create","sp_trace_setfilter","sp_trace_generateevent",
 			                         	"sp_trace_setstatus","sp_trace_setevent","sp_add_alert","sp_help_jobhistory","sp_add_category","sp_help_jobschedule","sp_add_job","sp_help_jobserver",
@@ -184,7 +184,7 @@ namespace SPDecryptScript
 			                         	"sp_dboption","sp_rename","sp_dbremove","sp_renamedb","sp_delete_backuphistory","sp_resetstatus","sp_depends","sp_serveroption","sp_detach_db",
 			                         	"sp_setnetname","sp_dropdevice","sp_settriggerorder","sp_dropextendedproc","sp_spaceused","sp_dropextendedproperty","sp_tableoption","sp_dropmessage",
 			                         	"sp_unbindefault","sp_droptype","sp_unbindrule","sp_executesql","sp_updateextendedproperty","sp_getapplock","sp_updatestats","sp_getbindtoken",
-			                         	"sp_validname","sp_help sp_who","sp_dropwebtask","sp_makewebtask","sp_enumcodepages","sp_runwebtask","sp_xml_preparedocument","sp_xml_removedocument","xp_cmdshell",
+			                         	"sp_validname","sp_help","sp_who","sp_dropwebtask","sp_makewebtask","sp_enumcodepages","sp_runwebtask","sp_xml_preparedocument","sp_xml_removedocument","xp_cmdshell",
 			                         	"xp_logininfo","xp_enumgroups","xp_msver","xp_findnextmsg","xp_revokelogin","xp_grantlogin","xp_sprintf","xp_logevent","xp_sqlmaint","xp_loginconfig",
 			                         	"xp_sscanf","sp_cursor","sp_cursorclose","sp_cursorexecute","sp_cursorfetch","sp_cursoropen","sp_cursoroption","sp_cursorprepare","sp_cursorunprepare",
 			                         	"sp_execute","sp_prepare","sp_unprepare","fn_helpcollations","fn_listextendedproperty","fn_servershareddrives","fn_trace_geteventinfo","fn_trace_getfilterinfo",
@@ -205,7 +205,7 @@ namespace SPDecryptScript
 			MemoryStream sWriter = new MemoryStream();
 			
 			// Open the document
-			byte[] rtfDocBegin = Encoding.ASCII.GetBytes(@"{\rtf1\ansi\ansicpg1252\deff0\deflang1033{\fonttbl{\f0\fnil\fcharset0 Courier New;}}{\colortbl ;\red255\green0\blue0;\red0\green0\blue255;\red0\green0\blue0;\red34\green139\blue34;\red128\green128\blue128;\red255\green0\blue255;\red139\green0\blue0;}\viewkind4\uc1\pard\cf3\f0\fs20\par");
+			byte[] rtfDocBegin = Encoding.ASCII.GetBytes(@"{\rtf1\ansi\ansicpg1252\deff0\deflang1033{\fonttbl{\f0\fnil\fcharset0 Courier New;}}{\colortbl ;\red255\green0\blue0;\red0\green0\blue255;\red0\green0\blue0;\red34\green139\blue34;\red128\green128\blue128;\red255\green0\blue255;\red139\green0\blue0;\red50\green205\blue50;}\viewkind4\uc1\pard\cf3\f0\fs20\par");
 			sWriter.Write(rtfDocBegin, 0, rtfDocBegin.Length);
 			
 			string textToProcess = rText;					
@@ -229,10 +229,10 @@ namespace SPDecryptScript
 					string s = rtTokens[i].Replace("\r","");
 									
 					//Check if there is a comment
-					if (!isStringLit && (!isCommentLine && (s.StartsWith("-") || s == "-") && i+2 <= rtTokens.Length -1 && rtTokens[i+2].Replace("\r","") == "-" ))
+					if (!isStringLit && (!isCommentLine && (s.StartsWith("-") || s == "-") && i+2 <= rtTokens.Length -1 && rtTokens[i+1] == "" && rtTokens[i+2].Replace("\r","") == "-" ))
 					{
 						//Find where the comment starts
-						int eqPOS = L.IndexOf("--");					
+						int eqPOS = String.Join("", rtTokens, 0, i).Length;					
 						string commentTxt = L.Substring(eqPOS, L.Length - (eqPOS));						
 						commentTxt = HighlightPortion(commentTxt, Color.ForestGreen);
 						byte[] section = Encoding.ASCII.GetBytes(commentTxt); 
@@ -241,7 +241,7 @@ namespace SPDecryptScript
 					}
 					
 					//Check if this is a multiline comment
-					if (!isStringLit && ((s.StartsWith("/") || s == "/") && i+2 <= rtTokens.Length -1 && rtTokens[i+2].Replace("\r","").StartsWith("*")))
+					if (!isStringLit && ((s.StartsWith("/") || s == "/") && i+2 <= rtTokens.Length -1 && rtTokens[i+1] == "" && rtTokens[i+2].Replace("\r","").StartsWith("*")))
 					{                  
 						isCommentLine = true;
 						s = HighlightPortion(s, Color.ForestGreen);
@@ -338,7 +338,7 @@ namespace SPDecryptScript
 					rtfColor = @"\cf6 ";
 					break;
 				case "LimeGreen" : 
-					rtfColor = @"\cf2 ";
+					rtfColor = @"\cf8 ";
 					break;			
 				case "Red" : 
 					rtfColor = @"\cf1 ";
@@ -351,7 +351,18 @@ namespace SPDecryptScript
 					break;			
 			} 
 			
-			return rtfColor + tokenIn + @"\cf3 ";
+			// Braces and backslashes are RTF's own and take a backslash; characters past ASCII go as \uN? (N signed 16 bit)
+			StringBuilder rtfText = new StringBuilder();
+			foreach (char c in tokenIn)
+			{
+				if (c == '\\' || c == '{' || c == '}')
+					rtfText.Append('\\').Append(c);
+				else if (c > 127)
+					rtfText.Append(@"\u" + (short)c + "?");
+				else
+					rtfText.Append(c);
+			}
+			return rtfColor + rtfText + @"\cf3 ";
 		}
 	
 	}
