@@ -202,14 +202,13 @@ namespace SPDecryptScript
 	
 		public void HighlightRichText()
 		{
-			MemoryStream sWriter = new MemoryStream();
+			MemoryStream rtfStream = new MemoryStream();
 			
 			// Open the document
 			byte[] rtfDocBegin = Encoding.ASCII.GetBytes(@"{\rtf1\ansi\ansicpg1252\deff0\deflang1033{\fonttbl{\f0\fnil\fcharset0 Courier New;}}{\colortbl ;\red255\green0\blue0;\red0\green0\blue255;\red0\green0\blue0;\red34\green139\blue34;\red128\green128\blue128;\red255\green0\blue255;\red139\green0\blue0;\red50\green205\blue50;}\viewkind4\uc1\pard\cf3\f0\fs20\par");
-			sWriter.Write(rtfDocBegin, 0, rtfDocBegin.Length);
+			rtfStream.Write(rtfDocBegin, 0, rtfDocBegin.Length);
 			
-			string textToProcess = rText;					
-			string[] rtLines = textToProcess.Split('\n');
+			string[] rtLines = rText.Split('\n');
 			
 			// Flags for new line, comments and string literals
 			bool isCommentLine = false;
@@ -217,11 +216,11 @@ namespace SPDecryptScript
 			int numQuotes = 0;
 			
 			//Loop thru each line
-			foreach (string L in rtLines)
+			foreach (string line in rtLines)
 			{
 				//Split the text into tokens by tab, cr or blanks, the token itself will become part of the array				
 				Regex re = new Regex("([-,+.= '*\"\t()\\/])");
-				string[] rtTokens = re.Split(L);		             					
+				string[] rtTokens = re.Split(line);		             					
 								
 				//Process one token at a time
 				for (int i = 0; i < rtTokens.Length; i++) 
@@ -232,11 +231,11 @@ namespace SPDecryptScript
 					if (!isStringLit && (!isCommentLine && (s.StartsWith("-") || s == "-") && i+2 <= rtTokens.Length -1 && rtTokens[i+1] == "" && rtTokens[i+2].Replace("\r","") == "-" ))
 					{
 						//Find where the comment starts
-						int eqPOS = String.Join("", rtTokens, 0, i).Length;					
-						string commentTxt = L.Substring(eqPOS, L.Length - (eqPOS));						
+						int commentStart = String.Join("", rtTokens, 0, i).Length;					
+						string commentTxt = line.Substring(commentStart, line.Length - commentStart);						
 						commentTxt = HighlightPortion(commentTxt, Color.ForestGreen);
 						byte[] section = Encoding.ASCII.GetBytes(commentTxt); 
-						sWriter.Write(section, 0, section.Length);
+						rtfStream.Write(section, 0, section.Length);
 						break; //Not interested in the rest of the line
 					}
 					
@@ -298,25 +297,25 @@ namespace SPDecryptScript
 					
 					//Add the updated section with its color formatting to the document.
 					byte[] section2 = Encoding.ASCII.GetBytes(s); 
-					sWriter.Write(section2, 0, section2.Length);
+					rtfStream.Write(section2, 0, section2.Length);
 				}
 				
 				//Insert new line at the end
 				byte[] newLine = Encoding.ASCII.GetBytes(@"\par ");
-				sWriter.Write(newLine, 0, newLine.Length);
+				rtfStream.Write(newLine, 0, newLine.Length);
 			}
 			
 			//Close the document
 			byte[] rtfDocEnd = Encoding.ASCII.GetBytes(@"\par\cf0\par}");
-			sWriter.Write(rtfDocEnd, 0, rtfDocEnd.Length);
-			sWriter.Seek(0, SeekOrigin.Begin);
+			rtfStream.Write(rtfDocEnd, 0, rtfDocEnd.Length);
+			rtfStream.Seek(0, SeekOrigin.Begin);
 			
 			//Render the document in the rich textbox
-			rTextBox.LoadFile(sWriter, RichTextBoxStreamType.RichText);
+			rTextBox.LoadFile(rtfStream, RichTextBoxStreamType.RichText);
 			
 			//Clean up stream
-			sWriter.Close();
-			sWriter = null;
+			rtfStream.Close();
+			rtfStream = null;
 		}
 	
 		private string HighlightPortion(string tokenIn, Color rtColor)
