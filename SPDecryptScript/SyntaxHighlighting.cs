@@ -243,7 +243,6 @@ namespace SPDecryptScript
 					if (!isStringLit && ((s.StartsWith("/") || s == "/") && i+2 <= rtTokens.Length -1 && rtTokens[i+1] == "" && rtTokens[i+2].Replace("\r","").StartsWith("*")))
 					{                  
 						isCommentLine = true;
-						s = HighlightPortion(s, Color.ForestGreen);
 					} 
 					
 					if (!isCommentLine)

@@ -71,7 +71,7 @@ namespace SPDecrypt.Tests
         [Fact]
         public void BracesBackslashesAndNonAsciiTextShowAsWritten()
         {
-            string script = "select '{a}\\b café' from t";
+            string script = "select '{a}\\b café' /* c */ from t";
             using (OTRichTextBoxEx rtBox = Highlight(script))
                 Assert.Contains(script, rtBox.Text);
         }
